@@ -119,6 +119,15 @@ namespace ThirdPerson.Tests
         }
 
         [Fact]
+        public void HandLayerPostfixClearsTheLocalSurvivorsHandsOnly()
+        {
+            Host host = new Host(false);
+            host.Frame();
+            Assert.Equal((0f, 0f, 0f), (host.local.handLayerWeight, host.local.targetHandLayerWeight, host.local.anim.GetLayerWeight(3)));
+            Assert.Equal((1f, 1f, 1f), (host.other.handLayerWeight, host.other.targetHandLayerWeight, host.other.anim.GetLayerWeight(3)));
+        }
+
+        [Fact]
         public void BodyPostfixClearsTheLeftHandTarget()
         {
             Host host = new Host(false);

@@ -63,7 +63,8 @@ namespace ThirdPerson
             );
             this.harmony.Patch(
                 typeof(SurvivorAnimation).GetMethod("Update", BindingFlags.NonPublic|BindingFlags.Instance),
-                prefix: new HarmonyMethod(typeof(Prefixes.SurvivorAnimation).GetMethod("Update"))
+                prefix: new HarmonyMethod(typeof(Prefixes.SurvivorAnimation).GetMethod("Update")),
+                postfix: new HarmonyMethod(typeof(Third_Person.Postfixes.SurvivorAnimation).GetMethod("Update"))
             );
 
         }
