@@ -62,12 +62,12 @@ namespace BepInEx.Configuration
             string section = "";
             foreach (string line in File.Exists(path) ? File.ReadAllLines(path) : new string[0])
             {
-                string[] pair = line.Trim().Trim('[', ']').Split('=');
-                if (pair.Length == 1)
+                string[] pair = line.Trim().Split('=');
+                if (pair[0].StartsWith("["))
                 {
-                    section = pair[0];
+                    section = pair[0].Trim('[', ']');
                 }
-                else
+                else if (pair.Length == 2)
                 {
                     this.values[(section, pair[0].Trim())] = pair[1].Trim();
                 }
