@@ -10,12 +10,9 @@ using BepInEx;
 using BepInEx.Configuration;
 using BepInEx.Logging;
 using System;
-using System.Linq;
 using UnityEngine;
 using Entity;
 using HarmonyLib;
-using RootMotion.FinalIK;
-using ThirdPerson;
 using System.Reflection;
 
 namespace ThirdPerson

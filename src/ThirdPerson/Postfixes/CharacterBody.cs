@@ -2,7 +2,6 @@
  * After each biped update, clears the full-body IK left-hand effector target, so the solver stops
  * pulling the left hand toward that target.
  */
-using Entity;
 using RootMotion.FinalIK;
 
 namespace ThirdPerson.Postfixes

@@ -2,8 +2,6 @@
  * Before the survivor animation update, sets the local survivor's first-person flag to the
  * opposite of the plugin toggle, so the game animates it as third person when the toggle is on.
  */
-using Entity;
-
 namespace ThirdPerson.Prefixes
 {
     public static class SurvivorAnimation
